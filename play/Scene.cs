@@ -12,7 +12,6 @@ public static class Scene
         var camera = new GameObject("Main Camera");
         camera.AddComponent<Camera>().orthographicSize = 5;
         camera.AddComponent<FollowingCamera>();
-        camera.transform.position = new Vector3(0, 0, -10);
 
         var managers = new GameObject("Managers");
         var values = managers.AddComponent<Values>();
@@ -114,11 +113,9 @@ public static class Scene
         Set(values, "maximumCameraSize", 10f);
         Set(values, "cameraResizeValues", new float[] { 50, 100, 200, 400 });
         Set(values, "zoomSpeed", 0.5f);
-        values.colors = new[]
-        {
-            new Color(0.9f, 0.2f, 0.2f), new Color(0.2f, 0.6f, 0.9f), new Color(0.3f, 0.8f, 0.3f), new Color(0.9f, 0.8f, 0.2f),
-            new Color(0.6f, 0.3f, 0.8f), new Color(0.9f, 0.5f, 0.1f), new Color(0.2f, 0.8f, 0.8f), new Color(0.9f, 0.4f, 0.7f)
-        };
+        values.colors = new Color[8];
+        for (int i = 0; i < 8; i++)
+            values.colors[i] = new Color(i / 8f, 1 - i / 8f, 0.5f);
         values.rate = RateValues(1, 10, 10);
         values.laterRate = RateValues(1, 10, 10);
     }

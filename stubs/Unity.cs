@@ -19,7 +19,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
         public static Vector3 left { get { return new Vector3(-1, 0, 0); } }
         public static Vector3 right { get { return new Vector3(1, 0, 0); } }
         public static Vector3 up { get { return new Vector3(0, 1, 0); } }
@@ -95,7 +94,7 @@ namespace UnityEngine
         public static Object Load(string path)
         {
             var file = Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt");
-            return File.Exists(file) ? new TextAsset { name = path, text = File.ReadAllText(file) } : null;
+            return File.Exists(file) ? new TextAsset { text = File.ReadAllText(file) } : null;
         }
     }
 
