@@ -116,7 +116,7 @@ namespace SecretIO
             // Cell boundary reached: commit the turn, release the old cell's 300+id mark, mark it
             // 200+id, then step one cell further and mark the new one 300+id. Exact Vector3
             // equality works because MoveTowards lands exactly on the target.
-            if (transform.position == nextTranformPosition)
+            if (transform.position == nextTransformPosition)
             {
                 previousDirection = nextDirection;
                 // The remove event must fire before the 200+id change on the same cell, otherwise
@@ -129,13 +129,13 @@ namespace SecretIO
                 ChooseDirection(nextDirection);
                 // Targets accumulate by the step vector, so the unit keeps moving in whole steps
                 // of 1/divider world units.
-                nextTranformPosition += nextTransformPositionDistance;
+                nextTransformPosition += nextTransformPositionDistance;
 
                 ChangeUnitStatus(nextGridPosition, 300 + id);
                 gridPosition = nextGridPosition;
             }
             // Speed is in world units per second and is independent of frame rate.
-            transform.position = Vector3.MoveTowards(transform.position, nextTranformPosition, Time.deltaTime * Values.instance.PlayerSpeed);
+            transform.position = Vector3.MoveTowards(transform.position, nextTransformPosition, Time.deltaTime * Values.instance.PlayerSpeed);
         }
     }
 } 

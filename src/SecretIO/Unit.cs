@@ -29,7 +29,7 @@ namespace SecretIO
         public string UnitName { get { return unitName; } }
 		public UnitType UnitType { get { return unitType; } }
 
-		protected Vector3 nextTranformPosition;
+		protected Vector3 nextTransformPosition;
         protected Vector3 nextTransformPositionDistance;
 
         protected GridPosition gridPosition;
@@ -72,7 +72,7 @@ namespace SecretIO
         protected virtual void Start()
         {
             transform.position = GridMeshManager.instance.GetGridPosition(gridPosition.X, gridPosition.Y);
-            nextTranformPosition = transform.position;
+            nextTransformPosition = transform.position;
         }
 
         protected void ChooseDirection(int directionVal)
