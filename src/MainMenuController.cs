@@ -15,7 +15,6 @@ public class MainMenuController : MonoBehaviour
     public InputField nameInput;
     public Button playButton;
 
-    float gameLenght;
     float gameStart;
 
     public bool NewControllerAlertShowed
@@ -56,21 +55,20 @@ public class MainMenuController : MonoBehaviour
 
         if (previous == UIScreenType.Game && current == UIScreenType.MainMenu)
         {
-            // A local that shadows the field. It is measured from the gameStart stamped when the
-            // Game screen opened.
-            float gameLenght = Time.realtimeSinceStartup - gameStart;
+            // Measured from the gameStart stamped when the Game screen opened.
+            float gameLength = Time.realtimeSinceStartup - gameStart;
 
 
-            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Game Lenght", gameLenght);
+            GameAnalyticsSDK.GameAnalytics.NewDesignEvent("Game Lenght", gameLength);
 
-            GamePhoDebug.Log("gameLenght : " + gameLenght);
+            GamePhoDebug.Log("gameLength : " + gameLength);
             GamePhoDebug.Log("session diff : " + ( UIScreenController.instance.SessionCount - RatePopup.RateSessionCount));
 
             // At most one of these runs per return to the menu: the first rating prompt, a
             // reminder (never on the same day as RemindDate), or else an ad after games longer
             // than 15 seconds.
             if (RatePopup.RateStatus == RatePopup.RatePopupStatus.NotShown &&
-                gameLenght > Values.instance.rate.MinGameTime &&
+                gameLength > Values.instance.rate.MinGameTime &&
                 ScoreManager.instance.Highscore > Values.instance.rate.MinScore &&
                 UIScreenController.instance.SessionCount - RatePopup.RateSessionCount >= Values.instance.rate.AfterSession
             )
@@ -78,7 +76,7 @@ public class MainMenuController : MonoBehaviour
                 RatePopup.ShowPopup();
             }
             else if (RatePopup.RateStatus == RatePopup.RatePopupStatus.Remind &&
-                gameLenght > Values.instance.laterRate.MinGameTime &&
+                gameLength > Values.instance.laterRate.MinGameTime &&
                 ScoreManager.instance.Highscore > Values.instance.laterRate.MinScore &&
                 UIScreenController.instance.SessionCount - RatePopup.RateSessionCount >= Values.instance.laterRate.AfterSession &&
                 !RatePopup.RemindDate.Equals(System.DateTime.Now.ToString("M/d/yyyy"))
@@ -86,7 +84,7 @@ public class MainMenuController : MonoBehaviour
             {
                 RatePopup.ShowPopup();
             }
-            else if (gameLenght > 15)
+            else if (gameLength > 15)
             {
                 AdManager.instance.ShowInterstitialAd();
             }
