@@ -46,24 +46,24 @@ namespace SecretIO
 
         private void DirectionHandler(int direction)
         {
-            // Values 0 to 3 map straight onto UnitDirection. The ">= -0" is the same as ">= 0".
-            if (direction >= -0 && direction <= 3)
+            // Values 0 to 3 map straight onto UnitDirection.
+            if (direction >= 0 && direction <= 3)
                 ChooseDirection(direction);
             else if (direction == 4)
             {
                 // Value 4 tries Up and then Right. NextPosition ignores a reversal of
                 // previousDirection, so the later call wins whenever it is allowed.
                 if (previousDirection != UnitDirection.Up)
-                    ChooseDirection((int)UnitDirection.Up);
+                    ChooseDirection(UnitDirection.Up);
                 if (previousDirection != UnitDirection.Right)
-                    ChooseDirection((int)UnitDirection.Right);
+                    ChooseDirection(UnitDirection.Right);
             }
             else if (direction == 5)
             {
                 if (previousDirection != UnitDirection.Down)
-                    ChooseDirection((int)UnitDirection.Down);
+                    ChooseDirection(UnitDirection.Down);
                 if (previousDirection != UnitDirection.Left)
-                    ChooseDirection((int)UnitDirection.Left);
+                    ChooseDirection(UnitDirection.Left);
             }
         }
 
