@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -92,7 +91,6 @@ namespace SecretIO
         /// </summary>
         private void SetCameraSize(int score)
         {
-            float scoreSqrt = (float)Math.Sqrt(score);
             float size = Values.instance.MinimumCameraSize;
 
             float[] sizes = Values.instance.CameraResizeValues;
