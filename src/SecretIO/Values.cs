@@ -49,7 +49,7 @@ namespace SecretIO
         [Header("Color Settings")]
         public Color[] colors;
         [HideInInspector]
-        public Color[] colors_var;
+        public Color[] gammaColors;
 
         [HideInInspector]
         public string[] names;
@@ -148,12 +148,11 @@ namespace SecretIO
 
         void Start()
         {
-            // colors_var holds gamma-space copies of the palette, with the same indices as colors.
-            colors_var = new Color[colors.Length];
+            // gammaColors holds gamma-space copies of the palette, with the same indices as colors.
+            gammaColors = new Color[colors.Length];
             for (int i = 0; i < colors.Length; i++)
             {
-                colors_var[i] = colors[i];
-                colors_var[i] = colors_var[i].gamma;
+                gammaColors[i] = colors[i].gamma;
 
                 // This sits inside the loop, so the name file is reloaded once per colour. An
                 // empty palette leaves names unset.
