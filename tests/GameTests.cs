@@ -241,7 +241,7 @@ public class GameTests
         Assert.Equal("0", Text("capturedBlocksText"));
         Assert.Equal("0", Text("playerRank"));
 
-        foreach (var step in new[] { (60, 6.25f), (500, 5f) })
+        foreach (var step in new[] { (60, 6.25f), (500, 10f) })
         {
             scores.UpdateScoreList(new List<ScoreInfo> { new ScoreInfo(0, "Alice", step.Item1) });
             Do("wait 1");

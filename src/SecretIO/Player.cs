@@ -15,8 +15,7 @@ namespace SecretIO
             UIEventManager.OnDirectionButtonClick += DirectionHandler;
 
             // Only the handler for the controller type active at enable time is attached.
-            // OnDisable checks the same setting, so changing ControllerType while this is enabled
-            // leaves the handler attached.
+            // OnDisable removes both, so a later change of ControllerType leaves none behind.
             if (Values.instance.ControllerType == ControllerType.DPadLeft || Values.instance.ControllerType == ControllerType.DPadRight)
                 JoystickDPad.OnDPadDirectionChanged += JoystickDPad_OnDPadDirectionChanged;
 
@@ -30,11 +29,8 @@ namespace SecretIO
         {
             UIEventManager.OnDirectionButtonClick -= DirectionHandler;
 
-            if(Values.instance.ControllerType == ControllerType.DPadLeft || Values.instance.ControllerType == ControllerType.DPadRight)
-                JoystickDPad.OnDPadDirectionChanged -= JoystickDPad_OnDPadDirectionChanged;
-                
-            if (Values.instance.ControllerType == ControllerType.Swipe)
-                SwipeManager.OnSwipeDetected -= SwipeManager_OnSwipeDetected;
+            JoystickDPad.OnDPadDirectionChanged -= JoystickDPad_OnDPadDirectionChanged;
+            SwipeManager.OnSwipeDetected -= SwipeManager_OnSwipeDetected;
         }
 
         private void JoystickDPad_OnDPadDirectionChanged(DPadDirection direction)

@@ -87,11 +87,11 @@ namespace SecretIO
         /// <summary>
         /// The first threshold at or above the score picks the step. For example, min 10, max 20
         /// and 5 thresholds give a step of 2, so the third match gives 14. Above every threshold
-        /// the size falls back to the minimum.
+        /// the size is the maximum.
         /// </summary>
         private void SetCameraSize(int score)
         {
-            float size = Values.instance.MinimumCameraSize;
+            float size = Values.instance.MaximumCameraSize;
 
             float[] sizes = Values.instance.CameraResizeValues;
             float resizeStep = (Values.instance.MaximumCameraSize - Values.instance.MinimumCameraSize) / sizes.Length;
